@@ -1,0 +1,12 @@
+namespace Nokia.CareSuite.Connectivity
+{
+    /// <summary>
+    /// Abstraction over Marshal so that COM object release can be replaced with a substitute.
+    /// </summary>
+    internal interface IMarshalHelper
+    {
+        bool IsComOBject(object o);
+
+        int ReleaseComObject(object o);
+    }
+}
