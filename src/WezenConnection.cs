@@ -166,6 +166,12 @@ namespace Nokia.CareSuite.Connectivity
             WezenConnectionStateChangedEventArgs args = null;
             lock (this.syncRoot)
             {
+                // An event already under way when Dispose ran must not use the released objects.
+                if (this.disposed)
+                {
+                    return;
+                }
+
                 // Keeps the previous id, because the decision to detach depends on the old state
                 // after the properties have already been overwritten.
                 var currentConnectionId = this.ConnectionId;
@@ -255,23 +261,27 @@ namespace Nokia.CareSuite.Connectivity
         /// </remarks>
         public void Dispose()
         {
-            if (this.disposed)
+            // Takes the same lock as RefreshConnectionData, so an event being handled on another
+            // thread finishes before the objects are detached and released.
+            lock (this.syncRoot)
             {
-                return;
+                if (this.disposed)
+                {
+                    return;
+                }
+
+                // Unsubscribes first, so later connection events no longer reach this object.
+                this.selectedConnection.ConnectionChanged -= this.HandleConnectionChanged;
+                this.selectedConnection.ConnectionUpdated -= this.HandleConnectionChanged;
+                this.dtlConnection.Detach();
+
+                // Releases the objects created by the loader before the loader itself, the reverse of
+                // their creation order.
+                this.ReleaseComObject(this.dtlConnection);
+                this.ReleaseComObject(this.connectionServices);
+                this.ReleaseComObject(this.fuseLoader);
+                this.disposed = true;
             }
-
-            // Unsubscribes first, so a late connection event cannot attach objects that are about
-            // to be released.
-            this.selectedConnection.ConnectionChanged -= this.HandleConnectionChanged;
-            this.selectedConnection.ConnectionUpdated -= this.HandleConnectionChanged;
-            this.dtlConnection.Detach();
-
-            // Releases the objects created by the loader before the loader itself, the reverse of
-            // their creation order.
-            this.ReleaseComObject(this.dtlConnection);
-            this.ReleaseComObject(this.connectionServices);
-            this.ReleaseComObject(this.fuseLoader);
-            this.disposed = true;
         }
 
         /// <summary>

@@ -133,8 +133,14 @@ namespace Nokia.CareSuite.Connectivity.Tests
         {
             var recorder = new Recorder();
             var wezen = new WezenConnection(this.selector, new FuseLoaderClass(), recorder);
+
+            // The first handler disposes, so the connection's own handler runs as an event already under way.
+            this.selector.ConnectionChanged += (sender, e) => wezen.Dispose();
+            wezen.Initialize();
+            this.selector.Select(Phone("A", true, true));
             wezen.Dispose();
-            wezen.Dispose();
+
+            Assert.Null(wezen.GetDtlConnection().AttachedIdentifier);
 
             Assert.Collection(
                 recorder.Calls,
