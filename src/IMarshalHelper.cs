@@ -5,7 +5,7 @@ namespace Nokia.CareSuite.Connectivity
     /// </summary>
     internal interface IMarshalHelper
     {
-        bool IsComOBject(object o);
+        bool IsComObject(object o);
 
         int ReleaseComObject(object o);
     }

@@ -6,7 +6,7 @@ namespace Nokia.CareSuite.Connectivity
     /// </summary>
     internal class MarshalHelper : IMarshalHelper
     {
-        bool IMarshalHelper.IsComOBject(object o)
+        bool IMarshalHelper.IsComObject(object o)
         {
             return System.Runtime.InteropServices.Marshal.IsComObject(o);
         }

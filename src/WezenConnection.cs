@@ -240,7 +240,7 @@ namespace Nokia.CareSuite.Connectivity
         {
             if (o != null)
             {
-                if (this.marshalHelper.IsComOBject(o))
+                if (this.marshalHelper.IsComObject(o))
                 {
                     this.marshalHelper.ReleaseComObject(o);
                 }

@@ -219,7 +219,7 @@ namespace Nokia.CareSuite.Connectivity.Tests
                 this.Calls.Add("Detach");
             }
 
-            bool IMarshalHelper.IsComOBject(object o)
+            bool IMarshalHelper.IsComObject(object o)
             {
                 return true;
             }
