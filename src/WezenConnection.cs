@@ -216,14 +216,14 @@ namespace Nokia.CareSuite.Connectivity
                 args = new WezenConnectionStateChangedEventArgs(this.ConnectionId, this.ProductConnected);
             }
 
-            this.OnProductStateChanged(args);
+            this.OnConnectionStateChanged(args);
         }
         
         /// <summary>
         /// Copies the delegate first, so a subscriber removed on another thread cannot cause a null
         /// call.
         /// </summary>
-        private void OnProductStateChanged(WezenConnectionStateChangedEventArgs args)
+        private void OnConnectionStateChanged(WezenConnectionStateChangedEventArgs args)
         {
             var handler = this.ConnectionStateChanged;
             if (handler != null)
